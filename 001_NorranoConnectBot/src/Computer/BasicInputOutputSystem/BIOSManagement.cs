@@ -1,0 +1,47 @@
+using System;
+using System.Management;
+
+namespace Norrano.ConnectBot.Computer.BasicInputOutputSystem
+{
+    public class BIOSManagement
+    {
+        public void Read(
+            out BIOSSummary pCurrentBIOSSummary)
+        {
+            ManagementObjectCollection queryCollection = null;
+
+            pCurrentBIOSSummary = null;
+
+            try
+            {
+                ManagementClass mangnothough = new ManagementClass(
+                    "Win32_BIOS");
+                queryCollection = mangnothough.GetInstances();
+                if (queryCollection.Count == 0)
+                {
+                    return;
+                }
+
+                pCurrentBIOSSummary = new BIOSSummary();
+
+                foreach (ManagementObject mo in queryCollection)
+                {
+                    if (mo.Properties["Manufacturer"].Value != null)
+                    {
+                        pCurrentBIOSSummary.Manufacturer =
+                            mo.Properties["Manufacturer"].Value.ToString();
+                    }
+                    if (mo.Properties["SMBIOSBIOSVersion"].Value != null)
+                    {
+                        pCurrentBIOSSummary.Version =
+                            mo.Properties["SMBIOSBIOSVersion"].Value.ToString();
+                    }
+                    break;
+                }
+            }
+            catch
+            {
+            }
+        }
+    }
+}

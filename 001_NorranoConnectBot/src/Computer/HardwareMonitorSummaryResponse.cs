@@ -1,0 +1,96 @@
+using System;
+using System.Globalization;
+
+namespace Norrano.ConnectBot.Computer
+{
+	public class HardwareMonitorSummaryResponse : HardwareMonitorSummary, IEquatable<HardwareMonitorSummaryResponse>
+	{
+		#region 建構 / 解構
+		public HardwareMonitorSummaryResponse()
+		{
+			// 建構項目
+			HostIp = String.Empty;
+		}
+		#endregion
+
+		#region 屬性宣告
+		public string HostIp
+		{
+			get;
+			set;
+		}
+		#endregion
+
+		#region 方法宣告
+		/// <summary>
+		/// 複製
+		/// </summary>
+		/// <returns></returns>
+		public override object Clone()
+		{
+			HardwareMonitorSummaryResponse result = new HardwareMonitorSummaryResponse() { 
+				Version = this.Version,
+				UUID = this.UUID,
+				CPU = (Sensor.GenericProcessorSensorData)this.CPU.Clone(),
+				Memory = (PhysicalMemory.MemoryPerformanceData)this.Memory.Clone(),
+				LocalTimestamp = this.LocalTimestamp,
+				HostIp = this.HostIp
+			};
+
+			// 複製 VideoControllers
+			foreach (Sensor.GenericProcessorSensorData currentVideoController in this.VideoControllers)
+			{
+				result.VideoControllers.Add((Sensor.GenericProcessorSensorData)currentVideoController.Clone());
+			}
+
+			// 複製 SystemFan
+			foreach (Sensor.GenericFanSensorData currentSystemFan in this.SystemFan)
+			{
+				result.SystemFan.Add((Sensor.GenericFanSensorData)currentSystemFan.Clone());
+			}
+
+			return result;
+		}
+
+		/// <summary>
+		/// 比較本類別是否與其它類別相同
+		/// </summary>
+		/// <param name="other"></param>
+		/// <returns></returns>
+		public bool Equals(HardwareMonitorSummaryResponse other)
+		{
+			bool result = false;
+
+			// 判斷程式版本
+			result = (this.Version == other.Version);
+			if (!result) { return result; }
+
+			// 判斷 UUID
+			result = (String.Compare(this.UUID, other.UUID, true, CultureInfo.InvariantCulture) == 0);
+			if (!result) { return result; }
+
+			// 判斷 CPU
+			result = this.CPU.Equals(other.CPU);
+			if (!result) { return result; }
+
+			// 判斷 VideoControllers
+			result = this.VideoControllers.Equals(other.VideoControllers);
+			if (!result) { return result; }
+
+			// 判斷 SystemFan
+			result = this.SystemFan.Equals(other.SystemFan);
+			if (!result) { return result; }
+
+			// 判斷 LocalTimestamp
+			if (this.LocalTimestamp.CompareTo(other.LocalTimestamp) != 0) { return false; }
+
+			// 判斷 HostIp
+			if (String.Compare(this.HostIp, other.HostIp, true, CultureInfo.InvariantCulture) != 0) { return false; }
+
+			result = true;
+
+			return result;
+		}
+		#endregion
+	}
+}

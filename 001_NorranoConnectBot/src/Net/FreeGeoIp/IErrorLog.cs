@@ -1,0 +1,7 @@
+namespace Norrano.ConnectBot.Net.FreeGeoIp
+{
+    public interface IErrorLog
+    {
+        void Log(string error);
+    }
+}

@@ -1,0 +1,111 @@
+namespace Norrano.ConnectBot.PelraRa
+{
+    public class PelraRaLinks
+    {
+        public static string DeleteUploadData =
+            "https://datacenter.example/mbDataCenter/" +
+            "member/deleteUploadData?UUID=";
+        public static string UploadHardwareInfo =
+            "https://datacenter.example/" +
+            "mbDataCenter/hardwareData/upload";
+        public static string UploadSensorInfo =
+            "https://datacenter.example/" +
+            "mbDataCenter/sensor/upload";
+        public static string GetInterval =
+            "https://datacenter.example/" +
+            "mbDataCenter/query/getIntervals";
+        public static string QueryHardwareInfo =
+            "https://datacenter.example/" +
+            "mbDataCenter/hardwareData/find";
+        public static string QuerySensorInfo =
+            "https://datacenter.example/" +
+            "mbDataCenter/sensor/find";
+
+        public static string GetUri4QueryHardwareInfo()
+        {
+            return PelraRaLinks.QueryHardwareInfo;
+        }
+
+        public static string GetUri4QueryHardwareInfo(
+            string motherboardUUID,
+            ulong days,
+            ulong dataCount)
+        {
+            return GetUri4Query(
+                PelraRaLinks.QueryHardwareInfo,
+                motherboardUUID,
+                days,
+                dataCount);
+        }
+
+        public static string GetUri4QuerySensorInfo()
+        {
+            return PelraRaLinks.QuerySensorInfo;
+        }
+
+        public static string GetUri4QuerySensorInfo(
+            string motherboardUUID,
+            ulong days,
+            ulong dataCount)
+        {
+            return GetUri4Query(
+                PelraRaLinks.QuerySensorInfo,
+                motherboardUUID,
+                days,
+                dataCount);
+        }
+
+        private static string GetUri4Query(
+            string httpsUri,
+            string motherboardUUID,
+            ulong days,
+            ulong dataCount)
+        {
+            string rUri = string.Empty;
+            bool IsOne = false;
+
+            if (string.IsNullOrEmpty(httpsUri) ||
+                string.IsNullOrWhiteSpace(httpsUri))
+            {
+                return rUri;
+            }
+
+            rUri = httpsUri;
+
+            if (!(string.IsNullOrEmpty(motherboardUUID) ||
+                  string.IsNullOrWhiteSpace(motherboardUUID)))
+            {
+                IsOne = true;
+                rUri += string.Format("?UUID={0}", motherboardUUID);
+            }
+
+            if (days > 0)
+            {
+                if (!IsOne)
+                {
+                    IsOne = true;
+                    rUri += string.Format("?days={0}", days);
+                }
+                else
+                {
+                    rUri += string.Format("&days={0}", days);
+                }
+            }
+
+            if (dataCount > 0)
+            {
+                if (!IsOne)
+                {
+                    IsOne = true;
+                    rUri += string.Format("?limit={0}", dataCount);
+                }
+                else
+                {
+                    rUri += string.Format("&limit={0}", dataCount);
+                }
+            }
+
+            return rUri;
+        }
+    }
+}
