@@ -2,23 +2,26 @@ namespace Norrano.ConnectBot.PelraRa
 {
     public class PelraRaLinks
     {
+        private static string Server =
+            (System.Environment.GetEnvironmentVariable("PELRARA_SERVER") ??
+             "https://datacenter.example/").TrimEnd('/') + "/";
         public static string DeleteUploadData =
-            "https://datacenter.example/mbDataCenter/" +
+            Server + "mbDataCenter/" +
             "member/deleteUploadData?UUID=";
         public static string UploadHardwareInfo =
-            "https://datacenter.example/" +
+            Server +
             "mbDataCenter/hardwareData/upload";
         public static string UploadSensorInfo =
-            "https://datacenter.example/" +
+            Server +
             "mbDataCenter/sensor/upload";
         public static string GetInterval =
-            "https://datacenter.example/" +
+            Server +
             "mbDataCenter/query/getIntervals";
         public static string QueryHardwareInfo =
-            "https://datacenter.example/" +
+            Server +
             "mbDataCenter/hardwareData/find";
         public static string QuerySensorInfo =
-            "https://datacenter.example/" +
+            Server +
             "mbDataCenter/sensor/find";
 
         public static string GetUri4QueryHardwareInfo()

@@ -388,6 +388,7 @@ namespace Norrano.ConnectBot.PelraRa
                         pResponseTextFromServer = lResponseTextFromServer;
                         break;
                 }
+                response.Close();
 
                 IsSucess = true;
             }
