@@ -46,6 +46,19 @@ namespace Tests
             Assert.Contains("status: failed", output);
         }
 
+        [Fact]
+        public void GalraRixUploadIsListed()
+        {
+            GalraRixTests.Machine("Running", "UUID-SENSOR");
+            new ConnectBotPreferences().AcceptPrivacyPolicy(true);
+
+            Assert.Contains("Upload successful", Support.Run("GalraRix.exe", "--UploadData"));
+
+            var found = new List<HardwareMonitorSummary>();
+            Assert.True(new PelraRaWebRequest().GetData("UUID-SENSOR", 0, 0, ref found));
+            Assert.Equal(40, Assert.Single(found).CPU.Usage);
+        }
+
         [Theory]
         [InlineData("U", 0UL, 0UL, "/hardwareData/find?UUID=U")]
         [InlineData("", 2UL, 0UL, "/hardwareData/find?days=2")]
