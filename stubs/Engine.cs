@@ -16,12 +16,13 @@ namespace Norrano.Engine.ServiceProcess
         {
             get
             {
-                if (!IsInstall())
+                string state = State;
+                if (state == null)
                 {
                     throw new InvalidOperationException("The EasyTune Engine service is not installed.");
                 }
 
-                return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), State);
+                return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), state);
             }
         }
 
