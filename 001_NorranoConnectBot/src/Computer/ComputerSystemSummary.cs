@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using YMA = Norrano.ConnectBot.Computer.Motherboard;
 using BIOS = Norrano.ConnectBot.Computer.BasicInputOutputSystem;
 using CPU = Norrano.ConnectBot.Computer.CentralProcessingUnit;
@@ -187,22 +188,22 @@ namespace Norrano.ConnectBot.Computer
 			if (!this.CPU.Equals(other.CPU)) { return result; }
 
 			// 判斷 VideoControllers
-			if (!this.VideoControllers.Equals(other.VideoControllers)) { return result; }
+			if (!this.VideoControllers.SequenceEqual(other.VideoControllers)) { return result; }
 
 			// 判斷 PhysicalMemorys
-			if (!this.PhysicalMemorys.Equals(other.PhysicalMemorys)) { return result; }
+			if (!this.PhysicalMemorys.SequenceEqual(other.PhysicalMemorys)) { return result; }
 
 			// 判斷 DiskDrives
-			if (!this.DiskDrives.Equals(other.DiskDrives)) { return result; }
+			if (!this.DiskDrives.SequenceEqual(other.DiskDrives)) { return result; }
 
 			// 判斷 NetworkAdapters
-			if (!this.NetworkAdapters.Equals(other.NetworkAdapters)) { return result; }
+			if (!this.NetworkAdapters.SequenceEqual(other.NetworkAdapters)) { return result; }
 
 			// 判斷 InputDevices
-			if (!this.InputDevices.Equals(other.InputDevices)) { return result; }
+			if (!this.InputDevices.SequenceEqual(other.InputDevices)) { return result; }
 
 			// 判斷 Monitors
-			if (!this.Monitors.Equals(other.Monitors)) { return result; }
+			if (!this.Monitors.SequenceEqual(other.Monitors)) { return result; }
 
 			// 判斷 LocalTimestamp
 			if (this.LocalTimestamp.CompareTo(other.LocalTimestamp) != 0) { return result; }

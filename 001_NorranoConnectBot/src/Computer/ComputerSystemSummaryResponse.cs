@@ -4,6 +4,7 @@
  * single-object area and every device in each list. It then carries over the timestamp and host
  * IP. Equals walks the same fields in the same order and returns false at the first mismatch.
  */
+using System.Linq;
 using Norrano.ConnectBot.Computer.BasicInputOutputSystem;
 using Norrano.ConnectBot.Computer.CentralProcessingUnit;
 using Norrano.ConnectBot.Computer.DiskDrive;
@@ -140,32 +141,32 @@ namespace Norrano.ConnectBot.Computer
                 return result;
             }
 
-            if (this.VideoControllers.Equals(other.VideoControllers) == false)
+            if (this.VideoControllers.SequenceEqual(other.VideoControllers) == false)
             {
                 return result;
             }
 
-            if (this.PhysicalMemorys.Equals(other.PhysicalMemorys) == false)
+            if (this.PhysicalMemorys.SequenceEqual(other.PhysicalMemorys) == false)
             {
                 return result;
             }
 
-            if (this.DiskDrives.Equals(other.DiskDrives) == false)
+            if (this.DiskDrives.SequenceEqual(other.DiskDrives) == false)
             {
                 return result;
             }
 
-            if (this.NetworkAdapters.Equals(other.NetworkAdapters) == false)
+            if (this.NetworkAdapters.SequenceEqual(other.NetworkAdapters) == false)
             {
                 return result;
             }
 
-            if (this.InputDevices.Equals(other.InputDevices) == false)
+            if (this.InputDevices.SequenceEqual(other.InputDevices) == false)
             {
                 return result;
             }
 
-            if (this.Monitors.Equals(other.Monitors) == false)
+            if (this.Monitors.SequenceEqual(other.Monitors) == false)
             {
                 return result;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Norrano.ConnectBot.Computer
 {
@@ -115,12 +116,16 @@ namespace Norrano.ConnectBot.Computer
 			result = this.CPU.Equals(other.CPU);
 			if (!result) { return result; }
 
+			// 判斷 Memory
+			result = this.Memory.Equals(other.Memory);
+			if (!result) { return result; }
+
 			// 判斷 VideoControllers
-			result = this.VideoControllers.Equals(other.VideoControllers);
+			result = this.VideoControllers.SequenceEqual(other.VideoControllers);
 			if (!result) { return result; }
 
 			// 判斷 SystemFan
-			result = this.SystemFan.Equals(other.SystemFan);
+			result = this.SystemFan.SequenceEqual(other.SystemFan);
 			if (!result) { return result; }
 
 			// 判斷 LocalTimestamp

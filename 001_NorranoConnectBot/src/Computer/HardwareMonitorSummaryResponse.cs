@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 
 namespace Norrano.ConnectBot.Computer
 {
@@ -73,12 +74,16 @@ namespace Norrano.ConnectBot.Computer
 			result = this.CPU.Equals(other.CPU);
 			if (!result) { return result; }
 
+			// 判斷 Memory
+			result = this.Memory.Equals(other.Memory);
+			if (!result) { return result; }
+
 			// 判斷 VideoControllers
-			result = this.VideoControllers.Equals(other.VideoControllers);
+			result = this.VideoControllers.SequenceEqual(other.VideoControllers);
 			if (!result) { return result; }
 
 			// 判斷 SystemFan
-			result = this.SystemFan.Equals(other.SystemFan);
+			result = this.SystemFan.SequenceEqual(other.SystemFan);
 			if (!result) { return result; }
 
 			// 判斷 LocalTimestamp

@@ -70,6 +70,14 @@ namespace Norrano.ConnectBot.Computer.PhysicalMemory
 			result = (String.Compare(this.Manufacturer, other.Manufacturer, true, CultureInfo.InvariantCulture) == 0);
 			if (!result) { return result; }
 
+			// 判斷 PartNumber
+			result = (String.Compare(this.PartNumber, other.PartNumber, true, CultureInfo.InvariantCulture) == 0);
+			if (!result) { return result; }
+
+			// 判斷 SerialNumber
+			result = (String.Compare(this.SerialNumber, other.SerialNumber, true, CultureInfo.InvariantCulture) == 0);
+			if (!result) { return result; }
+
 			// 判斷 Capacity
 			if (this.Capacity != other.Capacity) { return false; }
 

@@ -51,7 +51,7 @@ namespace Norrano.ConnectBot.Computer.Sensor
             #endregion
 
             #region Temperature
-            IsEquals = this.Temperature == other.Temperature;
+            IsEquals = this.Temperature.Equals(other.Temperature);
             if (!IsEquals)
             {
                 return IsEquals;
