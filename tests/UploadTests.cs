@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using Norrano.ConnectBot;
 using Norrano.ConnectBot.Computer;
+using Norrano.ConnectBot.Net.FreeGeoIp;
 using Norrano.ConnectBot.PelraRa;
 using Xunit;
 
@@ -67,6 +69,15 @@ namespace Tests
         public void QueryAddressJoinsTheGivenFilters(string uuid, ulong days, ulong limit, string expectedEnd)
         {
             Assert.EndsWith(expectedEnd, PelraRaLinks.GetUri4QueryHardwareInfo(uuid, days, limit));
+        }
+
+        [Fact]
+        public void GeoIpCoordinatesKeepTheirFractions()
+        {
+            var response = JsonConvert.DeserializeObject<GeoIpResponse>("{\"ip\": \"203.0.113.10\", \"latitude\": 25.0478, \"longitude\": -121.5319}");
+
+            Assert.Equal(25.0478, response.Latitude);
+            Assert.Equal(-121.5319, response.Longitude);
         }
     }
 }

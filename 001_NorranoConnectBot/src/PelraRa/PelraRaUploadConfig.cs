@@ -25,6 +25,11 @@ namespace Norrano.ConnectBot.PelraRa
         {
             bool IsEquals = false;
 
+            if (other == null)
+            {
+                return IsEquals;
+            }
+
             #region SensorUploadInterval
             if (this.SensorUploadInterval !=
                 other.SensorUploadInterval)

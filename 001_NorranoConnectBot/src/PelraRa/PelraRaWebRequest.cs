@@ -372,23 +372,25 @@ namespace Norrano.ConnectBot.PelraRa
                 dataStream.Write(lByteArray, 0, lByteArray.Length);
                 dataStream.Close();
 
-                HttpWebResponse response =
-                    (HttpWebResponse)request.GetResponse();
-
-                pResponseHttpStatusCode = response.StatusCode;
-
-                switch (response.StatusCode)
+                using (HttpWebResponse response =
+                    (HttpWebResponse)request.GetResponse())
                 {
-                    case HttpStatusCode.OK:
+                    pResponseHttpStatusCode = response.StatusCode;
 
-                        lResponseTextFromServer =
-                            new StreamReader(
-                                response.GetResponseStream()).ReadToEnd();
+                    switch (response.StatusCode)
+                    {
+                        case HttpStatusCode.OK:
 
-                        pResponseTextFromServer = lResponseTextFromServer;
-                        break;
+                            using (StreamReader reader = new StreamReader(
+                                response.GetResponseStream()))
+                            {
+                                lResponseTextFromServer = reader.ReadToEnd();
+                            }
+
+                            pResponseTextFromServer = lResponseTextFromServer;
+                            break;
+                    }
                 }
-                response.Close();
 
                 IsSucess = true;
             }

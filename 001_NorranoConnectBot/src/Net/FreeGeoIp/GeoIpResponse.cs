@@ -80,9 +80,9 @@ namespace Norrano.ConnectBot.Net.FreeGeoIp
         [Newtonsoft.Json.JsonPropertyAttribute(PropertyName = "time_zone")]
         public string TimeZone { get; set; }
 
-        public long Latitude { get; set; }
+        public double Latitude { get; set; }
 
-        public long Longitude { get; set; }
+        public double Longitude { get; set; }
 
         [Newtonsoft.Json.JsonPropertyAttribute(PropertyName="metro_code")]
         public int MetroCode { get; set; }
