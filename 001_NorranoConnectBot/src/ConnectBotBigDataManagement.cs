@@ -169,10 +169,10 @@ namespace Norrano.ConnectBot
             m_monitorManager.Read(ref monitors);
 
             // Fails when the board, firmware, system and processor holders are all null and the
-            // video, memory, network, input and monitor lists are all empty. In that case the
+            // video, memory, disk, network, input and monitor lists are all empty. In that case the
             // summary keeps its old scalar values, its lists stay empty from the clearing above,
             // and the timestamp is not updated.
-            if (motherboard == null && bios == null && operatingSystem == null && processor == null && videoControllers.Count == 0 && physicalMemorys.Count == 0 && networkAdapters.Count == 0 && inputDevices.Count == 0 && monitors.Count == 0)
+            if (motherboard == null && bios == null && operatingSystem == null && processor == null && videoControllers.Count == 0 && physicalMemorys.Count == 0 && diskDrives.Count == 0 && networkAdapters.Count == 0 && inputDevices.Count == 0 && monitors.Count == 0)
             {
                 return retVal;
             }

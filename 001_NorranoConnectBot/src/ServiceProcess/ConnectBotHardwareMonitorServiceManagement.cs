@@ -3,8 +3,8 @@
  * start, stop, pause and resume that service. The controller is created once in the constructor,
  * and each method reads or refreshes its cached status before acting. Start and Stop wait a
  * bounded number of seconds for the target state and print failures to the console. Pause and
- * Continue instead poll once a second until the status changes. IsInstall detects whether the
- * service exists by trying to read its status.
+ * Continue instead poll once a second until the status changes, for as many seconds as Start
+ * waits. IsInstall detects whether the service exists by trying to read its status.
  */
 namespace Norrano.ConnectBot.ServiceProcess
 {
@@ -195,11 +195,13 @@ namespace Norrano.ConnectBot.ServiceProcess
             // Continue the paused service.
             this.m_serviceMgr.Continue();
 
-            // Wait while the service is still paused.
-            while (this.m_serviceMgr.Status == ServiceControllerStatus.Paused)
+            // Wait while the service is still paused, for at most six seconds.
+            int waitedSeconds = 0;
+            while (this.m_serviceMgr.Status == ServiceControllerStatus.Paused &&
+                   waitedSeconds++ < VAL_TIMEOUT_WAIT_FOR_STATUS)
             {
                 // The loop ends on the first refreshed status other than Paused, which can be
-                // ContinuePending rather than Running.
+                // ContinuePending rather than Running, or when the six seconds have passed.
                 Thread.Sleep(1000); // wait a second
                 this.m_serviceMgr.Refresh(); // refresh the current status of service
             }
@@ -227,11 +229,14 @@ namespace Norrano.ConnectBot.ServiceProcess
             // Pause the service.
             this.m_serviceMgr.Pause();
  
-            // Wait until the service is paused.
-            while (this.m_serviceMgr.Status != ServiceControllerStatus.Paused)
+            // Wait until the service is paused, for at most six seconds.
+            int waitedSeconds = 0;
+            while (this.m_serviceMgr.Status != ServiceControllerStatus.Paused &&
+                   waitedSeconds++ < VAL_TIMEOUT_WAIT_FOR_STATUS)
             {
-                // The loop exits only once the refreshed status is Paused. It has no time limit,
-                // so the calling thread blocks for as long as the pause takes.
+                // The loop exits once the refreshed status is Paused, or when the six seconds
+                // have passed, so a service that fails to pause or stops does not block the
+                // calling thread for good.
                 Thread.Sleep(1000); // wait a second
                 this.m_serviceMgr.Refresh(); // refresh the current status of service
             }
