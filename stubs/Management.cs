@@ -2,18 +2,20 @@
  * Stand-in for System.Management (WMI, which Mono lacks): serves the instances of each WMI class
  * from the "Wmi" section of the machine file (see MachineFile). Only the members that the
  * library's readers call; a property missing from the file reads as null, and JSON arrays come out
- * as UInt16[] as WmiMonitorID's do.
+ * as UInt16[] as WmiMonitorID's do. It holds nothing to release: Dispose, which the readers call
+ * as they would on WMI's handles, comes from Component and frees nothing more.
  */
 namespace System.Management
 {
     using System.Collections;
     using System.Collections.Generic;
+    using System.ComponentModel;
     using System.Linq;
     using System.Text.RegularExpressions;
     using Newtonsoft.Json.Linq;
     using Norrano.Engine;
 
-    public class ManagementClass
+    public class ManagementClass : Component
     {
         private readonly string m_className;
 
@@ -35,7 +37,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : Component
     {
         private static readonly Regex s_query = new Regex(@"^\s*SELECT\s+\*\s+FROM\s+(\w+)(?:\s+WHERE\s+(\w+)\s*=\s*'?([^']*?)'?)?\s*$", RegexOptions.IgnoreCase);
 
@@ -64,7 +66,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : Component, IEnumerable
     {
         private readonly List<ManagementObject> m_items;
 
@@ -84,7 +86,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObject
+    public class ManagementObject : Component
     {
         private readonly JObject m_item;
 

@@ -14,29 +14,34 @@ namespace Norrano.ConnectBot.Computer.BasicInputOutputSystem
 
             try
             {
-                ManagementClass mangnothough = new ManagementClass(
-                    "Win32_BIOS");
-                queryCollection = mangnothough.GetInstances();
-                if (queryCollection.Count == 0)
+                using (ManagementClass mangnothough = new ManagementClass(
+                    "Win32_BIOS"))
+                using (queryCollection = mangnothough.GetInstances())
                 {
-                    return;
-                }
-
-                pCurrentBIOSSummary = new BIOSSummary();
-
-                foreach (ManagementObject mo in queryCollection)
-                {
-                    if (mo.Properties["Manufacturer"].Value != null)
+                    if (queryCollection.Count == 0)
                     {
-                        pCurrentBIOSSummary.Manufacturer =
-                            mo.Properties["Manufacturer"].Value.ToString();
+                        return;
                     }
-                    if (mo.Properties["SMBIOSBIOSVersion"].Value != null)
+
+                    pCurrentBIOSSummary = new BIOSSummary();
+
+                    foreach (ManagementObject mo in queryCollection)
                     {
-                        pCurrentBIOSSummary.Version =
-                            mo.Properties["SMBIOSBIOSVersion"].Value.ToString();
+                        using (mo)
+                        {
+                            if (mo.Properties["Manufacturer"].Value != null)
+                            {
+                                pCurrentBIOSSummary.Manufacturer =
+                                    mo.Properties["Manufacturer"].Value.ToString();
+                            }
+                            if (mo.Properties["SMBIOSBIOSVersion"].Value != null)
+                            {
+                                pCurrentBIOSSummary.Version =
+                                    mo.Properties["SMBIOSBIOSVersion"].Value.ToString();
+                            }
+                            break;
+                        }
                     }
-                    break;
                 }
             }
             catch

@@ -14,29 +14,34 @@ namespace Norrano.ConnectBot.Computer.CentralProcessingUnit
 
             try
             {
-                ManagementClass mangnothough = new ManagementClass(
-                    "Win32_Processor");
-                queryCollection = mangnothough.GetInstances();
-                if (queryCollection.Count == 0)
+                using (ManagementClass mangnothough = new ManagementClass(
+                    "Win32_Processor"))
+                using (queryCollection = mangnothough.GetInstances())
                 {
-                    return;
-                }
-
-                pCurrentProcessorSummary = new ProcessorSummary();
-
-                foreach (ManagementObject mo in queryCollection)
-                {
-                    if (mo.Properties["Manufacturer"].Value != null)
+                    if (queryCollection.Count == 0)
                     {
-                        pCurrentProcessorSummary.Manufacturer =
-                            mo.Properties["Manufacturer"].Value.ToString();
+                        return;
                     }
-                    if (mo.Properties["Name"].Value != null)
+
+                    pCurrentProcessorSummary = new ProcessorSummary();
+
+                    foreach (ManagementObject mo in queryCollection)
                     {
-                        pCurrentProcessorSummary.Name =
-                            mo.Properties["Name"].Value.ToString();
+                        using (mo)
+                        {
+                            if (mo.Properties["Manufacturer"].Value != null)
+                            {
+                                pCurrentProcessorSummary.Manufacturer =
+                                    mo.Properties["Manufacturer"].Value.ToString();
+                            }
+                            if (mo.Properties["Name"].Value != null)
+                            {
+                                pCurrentProcessorSummary.Name =
+                                    mo.Properties["Name"].Value.ToString();
+                            }
+                            break;
+                        }
                     }
-                    break;
                 }
             }
             catch
@@ -52,21 +57,26 @@ namespace Norrano.ConnectBot.Computer.CentralProcessingUnit
             pLoadPercentage = 0;
             try
             {
-                ManagementClass mangnothough = new ManagementClass(
-                    "Win32_Processor");
-                queryCollection = mangnothough.GetInstances();
-                if (queryCollection.Count == 0)
+                using (ManagementClass mangnothough = new ManagementClass(
+                    "Win32_Processor"))
+                using (queryCollection = mangnothough.GetInstances())
                 {
-                    return;
-                }
-                foreach (ManagementObject mo in queryCollection)
-                {
-                    if (mo.Properties["LoadPercentage"].Value != null)
+                    if (queryCollection.Count == 0)
                     {
-                        pLoadPercentage = Convert.ToUInt32(
-                            mo.Properties["LoadPercentage"].Value);
+                        return;
                     }
-                    break;
+                    foreach (ManagementObject mo in queryCollection)
+                    {
+                        using (mo)
+                        {
+                            if (mo.Properties["LoadPercentage"].Value != null)
+                            {
+                                pLoadPercentage = Convert.ToUInt32(
+                                    mo.Properties["LoadPercentage"].Value);
+                            }
+                            break;
+                        }
+                    }
                 }
             }
             catch

@@ -22,31 +22,36 @@ namespace Norrano.ConnectBot.Computer.DiskDrive
 
             try
             {
-                ManagementClass mangnothough = new ManagementClass(
-                    "Win32_DiskDrive");
-                queryCollection = mangnothough.GetInstances();
-                if (queryCollection.Count == 0)
+                using (ManagementClass mangnothough = new ManagementClass(
+                    "Win32_DiskDrive"))
+                using (queryCollection = mangnothough.GetInstances())
                 {
-                    return;
-                }
-                foreach (ManagementObject mo in queryCollection)
-                {
-                    DiskDriveSummary lDiskDriveSummary =
-                        new DiskDriveSummary();
-
-                    if (mo.Properties["Model"].Value != null)
+                    if (queryCollection.Count == 0)
                     {
-                        lDiskDriveSummary.Model =
-                            mo.Properties["Model"].Value.ToString();
+                        return;
                     }
-
-                    if (mo.Properties["Size"].Value != null)
+                    foreach (ManagementObject mo in queryCollection)
                     {
-                        lDiskDriveSummary.Size = Convert.ToUInt64(
-                            mo.Properties["Size"].Value);
-                    }
+                        using (mo)
+                        {
+                            DiskDriveSummary lDiskDriveSummary =
+                                new DiskDriveSummary();
 
-                    pCurrentDiskDriveSummarys.Add(lDiskDriveSummary);
+                            if (mo.Properties["Model"].Value != null)
+                            {
+                                lDiskDriveSummary.Model =
+                                    mo.Properties["Model"].Value.ToString();
+                            }
+
+                            if (mo.Properties["Size"].Value != null)
+                            {
+                                lDiskDriveSummary.Size = Convert.ToUInt64(
+                                    mo.Properties["Size"].Value);
+                            }
+
+                            pCurrentDiskDriveSummarys.Add(lDiskDriveSummary);
+                        }
+                    }
                 }
             }
             catch

@@ -72,26 +72,31 @@ namespace Norrano.ConnectBot.Computer.InputDevice
 
             try
             {
-                ManagementClass mangnothough = new ManagementClass(
-                    "Win32_Keyboard");
-                queryCollection = mangnothough.GetInstances();
-                if (queryCollection.Count == 0)
+                using (ManagementClass mangnothough = new ManagementClass(
+                    "Win32_Keyboard"))
+                using (queryCollection = mangnothough.GetInstances())
                 {
-                    return;
-                }
-                foreach (ManagementObject mo in queryCollection)
-                {
-                    InputDeviceSummary lInputDeviceSummary =
-                        new InputDeviceSummary();
-
-                    if (mo.Properties["Name"].Value != null)
+                    if (queryCollection.Count == 0)
                     {
-                        lInputDeviceSummary.Name =
-                            mo.Properties["Name"].Value.ToString();
+                        return;
                     }
-                    lInputDeviceSummary.Type = "Keyboard";
+                    foreach (ManagementObject mo in queryCollection)
+                    {
+                        using (mo)
+                        {
+                            InputDeviceSummary lInputDeviceSummary =
+                                new InputDeviceSummary();
 
-                    pCurrentInputDeviceSummarys.Add(lInputDeviceSummary);
+                            if (mo.Properties["Name"].Value != null)
+                            {
+                                lInputDeviceSummary.Name =
+                                    mo.Properties["Name"].Value.ToString();
+                            }
+                            lInputDeviceSummary.Type = "Keyboard";
+
+                            pCurrentInputDeviceSummarys.Add(lInputDeviceSummary);
+                        }
+                    }
                 }
             }
             catch
@@ -115,26 +120,31 @@ namespace Norrano.ConnectBot.Computer.InputDevice
 
             try
             {
-                ManagementClass mangnothough = new ManagementClass(
-                    "Win32_PointingDevice");
-                queryCollection = mangnothough.GetInstances();
-                if (queryCollection.Count == 0)
+                using (ManagementClass mangnothough = new ManagementClass(
+                    "Win32_PointingDevice"))
+                using (queryCollection = mangnothough.GetInstances())
                 {
-                    return;
-                }
-                foreach (ManagementObject mo in queryCollection)
-                {
-                    InputDeviceSummary lInputDeviceSummary =
-                        new InputDeviceSummary();
-
-                    if (mo.Properties["Name"].Value != null)
+                    if (queryCollection.Count == 0)
                     {
-                        lInputDeviceSummary.Name =
-                            mo.Properties["Name"].Value.ToString();
+                        return;
                     }
-                    lInputDeviceSummary.Type = "Mouse";
+                    foreach (ManagementObject mo in queryCollection)
+                    {
+                        using (mo)
+                        {
+                            InputDeviceSummary lInputDeviceSummary =
+                                new InputDeviceSummary();
 
-                    pCurrentInputDeviceSummarys.Add(lInputDeviceSummary);
+                            if (mo.Properties["Name"].Value != null)
+                            {
+                                lInputDeviceSummary.Name =
+                                    mo.Properties["Name"].Value.ToString();
+                            }
+                            lInputDeviceSummary.Type = "Mouse";
+
+                            pCurrentInputDeviceSummarys.Add(lInputDeviceSummary);
+                        }
+                    }
                 }
             }
             catch

@@ -23,63 +23,66 @@ namespace Norrano.ConnectBot.Computer.Monitor
 			try
 			{
 				// 利用管理的 SQL 查詢語句
-				ManagementObjectSearcher moSearcher = new ManagementObjectSearcher("root\\WMI", "SELECT * FROM WmiMonitorID");
-
+				using (ManagementObjectSearcher moSearcher = new ManagementObjectSearcher("root\\WMI", "SELECT * FROM WmiMonitorID"))
 				// 送出須求
-				sourceQueryResults = moSearcher.Get();
-
-				// 確認是否有回應管理項目
-				if (sourceQueryResults.Count == 0) { return; }
-
-				// 擷取此電腦系統上的記錄
-				foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+				using (sourceQueryResults = moSearcher.Get())
 				{
-					// 實體化支援摘要項目
-					MonitorSummary currentMonitorSummary = new MonitorSummary();
+					// 確認是否有回應管理項目
+					if (sourceQueryResults.Count == 0) { return; }
 
-					// 擷取屬性: ManufacturerName
-					if (localQueryResultObject.Properties["ManufacturerName"].Value != null)
+					// 擷取此電腦系統上的記錄
+					foreach (ManagementObject localQueryResultObject in sourceQueryResults)
 					{
-						UInt16ArrayToText((UInt16[])localQueryResultObject["ManufacturerName"], out destinationText);
-						currentMonitorSummary.Manufacturer = destinationText;
-					}
+						using (localQueryResultObject)
+						{
+							// 實體化支援摘要項目
+							MonitorSummary currentMonitorSummary = new MonitorSummary();
 
-					// 擷取屬性: ProductCodeID
-					if (localQueryResultObject.Properties["ProductCodeID"].Value != null)
-					{
-						UInt16ArrayToText((UInt16[])localQueryResultObject["ProductCodeID"], out destinationText);
-						currentMonitorSummary.ProductCodeID = destinationText;
-					}
+							// 擷取屬性: ManufacturerName
+							if (localQueryResultObject.Properties["ManufacturerName"].Value != null)
+							{
+								UInt16ArrayToText((UInt16[])localQueryResultObject["ManufacturerName"], out destinationText);
+								currentMonitorSummary.Manufacturer = destinationText;
+							}
 
-					// 擷取屬性: SerialNumberID
-					if (localQueryResultObject.Properties["SerialNumberID"].Value != null)
-					{
-						UInt16ArrayToText((UInt16[])localQueryResultObject["SerialNumberID"], out destinationText);
-						currentMonitorSummary.SerialNumberID = destinationText;
-					}
+							// 擷取屬性: ProductCodeID
+							if (localQueryResultObject.Properties["ProductCodeID"].Value != null)
+							{
+								UInt16ArrayToText((UInt16[])localQueryResultObject["ProductCodeID"], out destinationText);
+								currentMonitorSummary.ProductCodeID = destinationText;
+							}
 
-					// 擷取屬性: UserFriendlyName
-					if (localQueryResultObject.Properties["UserFriendlyName"].Value != null)
-					{
-						UInt16ArrayToText((UInt16[])localQueryResultObject["UserFriendlyName"], out destinationText);
-						currentMonitorSummary.UserFriendlyName = destinationText;
-					}
+							// 擷取屬性: SerialNumberID
+							if (localQueryResultObject.Properties["SerialNumberID"].Value != null)
+							{
+								UInt16ArrayToText((UInt16[])localQueryResultObject["SerialNumberID"], out destinationText);
+								currentMonitorSummary.SerialNumberID = destinationText;
+							}
 
-					// 擷取屬性: WeekOfManufacture
-					if (localQueryResultObject.Properties["WeekOfManufacture"].Value != null)
-					{
-						currentMonitorSummary.WeekOfManufacture = Convert.ToUInt32(localQueryResultObject.Properties["WeekOfManufacture"].Value);
-					}
+							// 擷取屬性: UserFriendlyName
+							if (localQueryResultObject.Properties["UserFriendlyName"].Value != null)
+							{
+								UInt16ArrayToText((UInt16[])localQueryResultObject["UserFriendlyName"], out destinationText);
+								currentMonitorSummary.UserFriendlyName = destinationText;
+							}
 
-					// 擷取屬性: YearOfManufacture
-					if (localQueryResultObject.Properties["YearOfManufacture"].Value != null)
-					{
-						currentMonitorSummary.YearOfManufacture = Convert.ToUInt32(localQueryResultObject.Properties["YearOfManufacture"].Value);
-					}
+							// 擷取屬性: WeekOfManufacture
+							if (localQueryResultObject.Properties["WeekOfManufacture"].Value != null)
+							{
+								currentMonitorSummary.WeekOfManufacture = Convert.ToUInt32(localQueryResultObject.Properties["WeekOfManufacture"].Value);
+							}
 
-					// 將原始結果加入顯示器摘要記錄
-					pCurrentMonitorSummarys.Add(currentMonitorSummary);
-				} // end of foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+							// 擷取屬性: YearOfManufacture
+							if (localQueryResultObject.Properties["YearOfManufacture"].Value != null)
+							{
+								currentMonitorSummary.YearOfManufacture = Convert.ToUInt32(localQueryResultObject.Properties["YearOfManufacture"].Value);
+							}
+
+							// 將原始結果加入顯示器摘要記錄
+							pCurrentMonitorSummarys.Add(currentMonitorSummary);
+						}
+					} // end of foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+				}
 			}
 			catch
 			{

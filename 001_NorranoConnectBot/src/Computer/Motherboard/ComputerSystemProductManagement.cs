@@ -14,35 +14,40 @@ namespace Norrano.ConnectBot.Computer.Motherboard
 
             try
             {
-                ManagementClass mangnothough = new ManagementClass(
-                    "Win32_ComputerSystemProduct");
-                queryCollection = mangnothough.GetInstances();
-                if (queryCollection.Count == 0)
+                using (ManagementClass mangnothough = new ManagementClass(
+                    "Win32_ComputerSystemProduct"))
+                using (queryCollection = mangnothough.GetInstances())
                 {
-                    return;
-                }
+                    if (queryCollection.Count == 0)
+                    {
+                        return;
+                    }
 
-                pCurrentComputerSystemProductSummary =
-                    new ComputerSystemProductSummary();
+                    pCurrentComputerSystemProductSummary =
+                        new ComputerSystemProductSummary();
 
-                foreach (ManagementObject mo in queryCollection)
-                {
-                    if (mo.Properties["Name"].Value != null)
+                    foreach (ManagementObject mo in queryCollection)
                     {
-                        pCurrentComputerSystemProductSummary.Model =
-                            mo.Properties["Name"].Value.ToString();
+                        using (mo)
+                        {
+                            if (mo.Properties["Name"].Value != null)
+                            {
+                                pCurrentComputerSystemProductSummary.Model =
+                                    mo.Properties["Name"].Value.ToString();
+                            }
+                            if (mo.Properties["Vendor"].Value != null)
+                            {
+                                pCurrentComputerSystemProductSummary.Manufacturer =
+                                    mo.Properties["Vendor"].Value.ToString();
+                            }
+                            if (mo.Properties["UUID"].Value != null)
+                            {
+                                pCurrentComputerSystemProductSummary.UUID =
+                                    mo.Properties["UUID"].Value.ToString();
+                            }
+                            break;
+                        }
                     }
-                    if (mo.Properties["Vendor"].Value != null)
-                    {
-                        pCurrentComputerSystemProductSummary.Manufacturer =
-                            mo.Properties["Vendor"].Value.ToString();
-                    }
-                    if (mo.Properties["UUID"].Value != null)
-                    {
-                        pCurrentComputerSystemProductSummary.UUID =
-                            mo.Properties["UUID"].Value.ToString();
-                    }
-                    break;
                 }
             }
             catch

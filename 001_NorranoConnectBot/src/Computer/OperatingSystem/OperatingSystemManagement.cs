@@ -13,43 +13,47 @@ namespace Norrano.ConnectBot.Computer.OperatingSystem
 
 			try
 			{
-				ManagementClass mc = new ManagementClass("Win32_OperatingSystem");
-				sourceQueryResults = mc.GetInstances();
-
-				// 確認是否有回應管理項目
-				if (sourceQueryResults.Count == 0) { return; }
-
-				pCurrentOperatingSystemSummary = new Computer.OperatingSystemSummary();
-
-				// 擷取此電腦系統上已經套用作業系統
-				foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+				using (ManagementClass mc = new ManagementClass("Win32_OperatingSystem"))
+				using (sourceQueryResults = mc.GetInstances())
 				{
-					// 擷取屬性: Caption
-					if (localQueryResultObject.Properties["Caption"].Value != null)
-					{
-						pCurrentOperatingSystemSummary.Caption = localQueryResultObject.Properties["Caption"].Value.ToString();
-					}
+					// 確認是否有回應管理項目
+					if (sourceQueryResults.Count == 0) { return; }
 
-					// 擷取屬性: OSArchitecture
-					if (localQueryResultObject.Properties["OSArchitecture"].Value != null)
-					{
-						pCurrentOperatingSystemSummary.OSArchitecture = localQueryResultObject.Properties["OSArchitecture"].Value.ToString();
-					}
+					pCurrentOperatingSystemSummary = new Computer.OperatingSystemSummary();
 
-					// 擷取屬性: OSLanguage
-					if (localQueryResultObject.Properties["OSLanguage"].Value != null)
+					// 擷取此電腦系統上已經套用作業系統
+					foreach (ManagementObject localQueryResultObject in sourceQueryResults)
 					{
-						pCurrentOperatingSystemSummary.OSLanguage = Convert.ToUInt32(localQueryResultObject.Properties["OSLanguage"].Value);
-					}
+						using (localQueryResultObject)
+						{
+							// 擷取屬性: Caption
+							if (localQueryResultObject.Properties["Caption"].Value != null)
+							{
+								pCurrentOperatingSystemSummary.Caption = localQueryResultObject.Properties["Caption"].Value.ToString();
+							}
 
-					// 擷取屬性: SerialNumber
-					if (localQueryResultObject.Properties["SerialNumber"].Value != null)
-					{
-						pCurrentOperatingSystemSummary.SerialNumber = localQueryResultObject.Properties["SerialNumber"].Value.ToString();
-					}
+							// 擷取屬性: OSArchitecture
+							if (localQueryResultObject.Properties["OSArchitecture"].Value != null)
+							{
+								pCurrentOperatingSystemSummary.OSArchitecture = localQueryResultObject.Properties["OSArchitecture"].Value.ToString();
+							}
 
-					break;
-				} // end of foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+							// 擷取屬性: OSLanguage
+							if (localQueryResultObject.Properties["OSLanguage"].Value != null)
+							{
+								pCurrentOperatingSystemSummary.OSLanguage = Convert.ToUInt32(localQueryResultObject.Properties["OSLanguage"].Value);
+							}
+
+							// 擷取屬性: SerialNumber
+							if (localQueryResultObject.Properties["SerialNumber"].Value != null)
+							{
+								pCurrentOperatingSystemSummary.SerialNumber = localQueryResultObject.Properties["SerialNumber"].Value.ToString();
+							}
+
+							break;
+						}
+					} // end of foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+				}
 			}
 			catch
 			{

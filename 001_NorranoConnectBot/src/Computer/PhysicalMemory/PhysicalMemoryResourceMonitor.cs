@@ -19,45 +19,49 @@ namespace Norrano.ConnectBot.Computer.PhysicalMemory
 
 			try
 			{
-				ManagementClass mc = new ManagementClass("Win32_PhysicalMemory");
-				sourceQueryResults = mc.GetInstances();
-
-				// 確認是否有回應管理項目
-				if (sourceQueryResults.Count == 0) { return; }
-
-				// 擷取此電腦系統上已經套用實體記憶體
-				foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+				using (ManagementClass mc = new ManagementClass("Win32_PhysicalMemory"))
+				using (sourceQueryResults = mc.GetInstances())
 				{
-					// 實體化實體記憶體摘要項目
-					PhysicalMemorySummary currentPhysicalMemorySummary = new PhysicalMemorySummary();
+					// 確認是否有回應管理項目
+					if (sourceQueryResults.Count == 0) { return; }
 
-					// 擷取屬性: Manufacturer
-					if (localQueryResultObject.Properties["Manufacturer"].Value != null)
+					// 擷取此電腦系統上已經套用實體記憶體
+					foreach (ManagementObject localQueryResultObject in sourceQueryResults)
 					{
-						currentPhysicalMemorySummary.Manufacturer = localQueryResultObject.Properties["Manufacturer"].Value.ToString();
-					}
+						using (localQueryResultObject)
+						{
+							// 實體化實體記憶體摘要項目
+							PhysicalMemorySummary currentPhysicalMemorySummary = new PhysicalMemorySummary();
 
-					// 擷取屬性: PartNumber
-					if (localQueryResultObject.Properties["PartNumber"].Value != null)
-					{
-						currentPhysicalMemorySummary.PartNumber = localQueryResultObject.Properties["PartNumber"].Value.ToString();
-					}
+							// 擷取屬性: Manufacturer
+							if (localQueryResultObject.Properties["Manufacturer"].Value != null)
+							{
+								currentPhysicalMemorySummary.Manufacturer = localQueryResultObject.Properties["Manufacturer"].Value.ToString();
+							}
 
-					// 擷取屬性: SerialNumber
-					if (localQueryResultObject.Properties["SerialNumber"].Value != null)
-					{
-						currentPhysicalMemorySummary.SerialNumber = localQueryResultObject.Properties["SerialNumber"].Value.ToString();
-					}
+							// 擷取屬性: PartNumber
+							if (localQueryResultObject.Properties["PartNumber"].Value != null)
+							{
+								currentPhysicalMemorySummary.PartNumber = localQueryResultObject.Properties["PartNumber"].Value.ToString();
+							}
 
-					// 擷取屬性: Capacity
-					if (localQueryResultObject.Properties["Capacity"].Value != null)
-					{
-						currentPhysicalMemorySummary.Capacity = Convert.ToUInt64(localQueryResultObject.Properties["Capacity"].Value);
-					}
+							// 擷取屬性: SerialNumber
+							if (localQueryResultObject.Properties["SerialNumber"].Value != null)
+							{
+								currentPhysicalMemorySummary.SerialNumber = localQueryResultObject.Properties["SerialNumber"].Value.ToString();
+							}
 
-					// 將原始結果加入實體記憶體摘要記錄
-					pCurrentPhysicalMemorySummarys.Add(currentPhysicalMemorySummary);
-				} // end of foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+							// 擷取屬性: Capacity
+							if (localQueryResultObject.Properties["Capacity"].Value != null)
+							{
+								currentPhysicalMemorySummary.Capacity = Convert.ToUInt64(localQueryResultObject.Properties["Capacity"].Value);
+							}
+
+							// 將原始結果加入實體記憶體摘要記錄
+							pCurrentPhysicalMemorySummarys.Add(currentPhysicalMemorySummary);
+						}
+					} // end of foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+				}
 			}
 			catch
 			{
@@ -104,24 +108,27 @@ namespace Norrano.ConnectBot.Computer.PhysicalMemory
 				pCurrentMemoryPerformanceData.TotalMBytes = sourceTotalMBytes;
 
 				// 透過 Performance Data Object 取得閒置記憶體資訊
-				ManagementObjectSearcher moSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PerfFormattedData_PerfOS_Memory");
-
+				using (ManagementObjectSearcher moSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PerfFormattedData_PerfOS_Memory"))
 				// 送出須求
-				sourceQueryResults = moSearcher.Get();
-
-				if (sourceQueryResults.Count > 0)
+				using (sourceQueryResults = moSearcher.Get())
 				{
-					foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+					if (sourceQueryResults.Count > 0)
 					{
-						// 確認是否有閒置記憶體空間屬性
-						if (localQueryResultObject.Properties["AvailableMBytes"].Value == null) { break; }
+						foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+						{
+							using (localQueryResultObject)
+							{
+								// 確認是否有閒置記憶體空間屬性
+								if (localQueryResultObject.Properties["AvailableMBytes"].Value == null) { break; }
 
-						// 設定閒置記憶體大小，單位為 MB
-						pCurrentMemoryPerformanceData.AvailableMBytes = Convert.ToUInt64(localQueryResultObject.Properties["AvailableMBytes"].Value);
+								// 設定閒置記憶體大小，單位為 MB
+								pCurrentMemoryPerformanceData.AvailableMBytes = Convert.ToUInt64(localQueryResultObject.Properties["AvailableMBytes"].Value);
 
-						break;
-					} // end of foreach (ManagementObject localQueryResultObject in sourceQueryResults)
-				} // end of if (sourceQueryResults.Count > 0)
+								break;
+							}
+						} // end of foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+					} // end of if (sourceQueryResults.Count > 0)
+				}
 			}
 			catch 
 			{

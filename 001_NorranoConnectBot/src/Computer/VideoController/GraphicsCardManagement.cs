@@ -22,43 +22,49 @@ namespace Norrano.ConnectBot.Computer.VideoController
 
 			try
 			{
-				ManagementClass mc = new ManagementClass("Win32_VideoController");
-				sourceQueryResults = mc.GetInstances();
-
-				// 確認是否有回應管理項目
-				if (sourceQueryResults.Count == 0) { return; }
-
-				// 擷取此電腦系統上已經套用顯示卡支援
-				foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+				using (ManagementClass mc = new ManagementClass("Win32_VideoController"))
+				using (sourceQueryResults = mc.GetInstances())
 				{
-					// 實體化顯示卡支援摘要項目
-					VideoControllerSummary currentVideoControllerSummary = new VideoControllerSummary();
+					// 確認是否有回應管理項目
+					if (sourceQueryResults.Count == 0) { return; }
 
-					// 擷取屬性: AdapterCompatibility
-					if (localQueryResultObject.Properties["AdapterCompatibility"].Value != null)
+					// 擷取此電腦系統上已經套用顯示卡支援
+					foreach (ManagementObject localQueryResultObject in sourceQueryResults)
 					{
-						sourceAdapterCompatibility = localQueryResultObject.Properties["AdapterCompatibility"].Value.ToString();
-					}
+						using (localQueryResultObject)
+						{
+							// 實體化顯示卡支援摘要項目
+							VideoControllerSummary currentVideoControllerSummary = new VideoControllerSummary();
+							sourceAdapterCompatibility = String.Empty;
+							sourceVideoProcessor = String.Empty;
 
-					// 擷取屬性: VideoProcessor
-					if (localQueryResultObject.Properties["VideoProcessor"].Value != null)
-					{
-						sourceVideoProcessor = localQueryResultObject.Properties["VideoProcessor"].Value.ToString();
-					}
+							// 擷取屬性: AdapterCompatibility
+							if (localQueryResultObject.Properties["AdapterCompatibility"].Value != null)
+							{
+								sourceAdapterCompatibility = localQueryResultObject.Properties["AdapterCompatibility"].Value.ToString();
+							}
 
-					// 解讀顯示卡製造商
-					RetrieveManufacturer4VideoController(sourceAdapterCompatibility, sourceVideoProcessor, out destinationManufacturer);
-					currentVideoControllerSummary.Manufacturer = destinationManufacturer;
+							// 擷取屬性: VideoProcessor
+							if (localQueryResultObject.Properties["VideoProcessor"].Value != null)
+							{
+								sourceVideoProcessor = localQueryResultObject.Properties["VideoProcessor"].Value.ToString();
+							}
 
-					// 擷取屬性: Name
-					if (localQueryResultObject.Properties["Name"].Value != null)
-					{
-						currentVideoControllerSummary.Name = localQueryResultObject.Properties["Name"].Value.ToString();
-					}
+							// 解讀顯示卡製造商
+							RetrieveManufacturer4VideoController(sourceAdapterCompatibility, sourceVideoProcessor, out destinationManufacturer);
+							currentVideoControllerSummary.Manufacturer = destinationManufacturer;
 
-					// 將原始結果加入顯示卡支援摘要記錄
-					pCurrentVideoControllerSummarys.Add(currentVideoControllerSummary);
-				} // end of foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+							// 擷取屬性: Name
+							if (localQueryResultObject.Properties["Name"].Value != null)
+							{
+								currentVideoControllerSummary.Name = localQueryResultObject.Properties["Name"].Value.ToString();
+							}
+
+							// 將原始結果加入顯示卡支援摘要記錄
+							pCurrentVideoControllerSummarys.Add(currentVideoControllerSummary);
+						}
+					} // end of foreach (ManagementObject localQueryResultObject in sourceQueryResults)
+				}
 			}
 			catch
 			{
