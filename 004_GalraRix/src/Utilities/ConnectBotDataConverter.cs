@@ -266,7 +266,7 @@ namespace GalraRix.Utilities
             {
                 Norrano.ConnectBot.Computer.Sensor.GenericFanSensorData aFanSensorData = null;
 
-                if (String.Compare("CPU",sourceFanControlTexts[index].ControlTitle,false,System.Globalization.CultureInfo.InvariantCulture) == 0)
+                if (String.Compare("CPU",sourceFanControlTexts[index].ControlTitle,true,System.Globalization.CultureInfo.InvariantCulture) == 0)
                 {
                     continue;
                 }
