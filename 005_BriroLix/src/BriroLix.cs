@@ -181,6 +181,8 @@ namespace BriroLix
         {
             if (m_hardwareMonitorTimer == null) { return; }
             m_hardwareMonitorTimer.Stop();
+            m_hardwareMonitorTimer.Elapsed -= HardwareMonitorTimer_Elapsed;
+            m_hardwareMonitorTimer.Dispose();
             m_hardwareMonitorTimer = null;
         }  
 
@@ -204,7 +206,11 @@ namespace BriroLix
                                         _processStatus.ToString());
             WriteServiceInfoLog(_message);
 
-            _timer.Start();
+            // A timer that OnStop has dropped during this run stays stopped.
+            if (_timer == m_hardwareMonitorTimer)
+            {
+                _timer.Start();
+            }
         }
 
         private void StartEngineTimer(TimeSpan newTimeSpan)
@@ -221,6 +227,7 @@ namespace BriroLix
             _timer = sender as System.Timers.Timer;
             if (_timer == null) { return; }
             _timer.Stop();
+            _timer.Dispose();
 
             try
             {
