@@ -14,9 +14,9 @@ namespace Norrano.ConnectBot.Computer.BasicInputOutputSystem
 
             try
             {
-                using (ManagementClass mangnothough = new ManagementClass(
+                using (ManagementClass mc = new ManagementClass(
                     "Win32_BIOS"))
-                using (queryCollection = mangnothough.GetInstances())
+                using (queryCollection = mc.GetInstances())
                 {
                     if (queryCollection.Count == 0)
                     {

@@ -14,9 +14,9 @@ namespace Norrano.ConnectBot.Computer.CentralProcessingUnit
 
             try
             {
-                using (ManagementClass mangnothough = new ManagementClass(
+                using (ManagementClass mc = new ManagementClass(
                     "Win32_Processor"))
-                using (queryCollection = mangnothough.GetInstances())
+                using (queryCollection = mc.GetInstances())
                 {
                     if (queryCollection.Count == 0)
                     {
@@ -57,9 +57,9 @@ namespace Norrano.ConnectBot.Computer.CentralProcessingUnit
             pLoadPercentage = 0;
             try
             {
-                using (ManagementClass mangnothough = new ManagementClass(
+                using (ManagementClass mc = new ManagementClass(
                     "Win32_Processor"))
-                using (queryCollection = mangnothough.GetInstances())
+                using (queryCollection = mc.GetInstances())
                 {
                     if (queryCollection.Count == 0)
                     {

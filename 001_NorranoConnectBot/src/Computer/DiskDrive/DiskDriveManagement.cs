@@ -22,9 +22,9 @@ namespace Norrano.ConnectBot.Computer.DiskDrive
 
             try
             {
-                using (ManagementClass mangnothough = new ManagementClass(
+                using (ManagementClass mc = new ManagementClass(
                     "Win32_DiskDrive"))
-                using (queryCollection = mangnothough.GetInstances())
+                using (queryCollection = mc.GetInstances())
                 {
                     if (queryCollection.Count == 0)
                     {

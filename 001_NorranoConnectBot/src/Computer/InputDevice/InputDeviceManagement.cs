@@ -72,9 +72,9 @@ namespace Norrano.ConnectBot.Computer.InputDevice
 
             try
             {
-                using (ManagementClass mangnothough = new ManagementClass(
+                using (ManagementClass mc = new ManagementClass(
                     "Win32_Keyboard"))
-                using (queryCollection = mangnothough.GetInstances())
+                using (queryCollection = mc.GetInstances())
                 {
                     if (queryCollection.Count == 0)
                     {
@@ -120,9 +120,9 @@ namespace Norrano.ConnectBot.Computer.InputDevice
 
             try
             {
-                using (ManagementClass mangnothough = new ManagementClass(
+                using (ManagementClass mc = new ManagementClass(
                     "Win32_PointingDevice"))
-                using (queryCollection = mangnothough.GetInstances())
+                using (queryCollection = mc.GetInstances())
                 {
                     if (queryCollection.Count == 0)
                     {

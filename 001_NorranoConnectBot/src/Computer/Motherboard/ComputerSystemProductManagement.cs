@@ -14,9 +14,9 @@ namespace Norrano.ConnectBot.Computer.Motherboard
 
             try
             {
-                using (ManagementClass mangnothough = new ManagementClass(
+                using (ManagementClass mc = new ManagementClass(
                     "Win32_ComputerSystemProduct"))
-                using (queryCollection = mangnothough.GetInstances())
+                using (queryCollection = mc.GetInstances())
                 {
                     if (queryCollection.Count == 0)
                     {
