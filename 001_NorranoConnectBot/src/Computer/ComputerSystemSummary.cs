@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using YMA = Norrano.ConnectBot.Computer.Motherboard;
+using MB = Norrano.ConnectBot.Computer.Motherboard;
 using BIOS = Norrano.ConnectBot.Computer.BasicInputOutputSystem;
 using CPU = Norrano.ConnectBot.Computer.CentralProcessingUnit;
 using VC = Norrano.ConnectBot.Computer.VideoController;
@@ -20,7 +20,7 @@ namespace Norrano.ConnectBot.Computer
 		{
 			// 建構項目
 			Version = new Version(1, 0, 0, 0);
-			this.Motherboard = new YMA.ComputerSystemProductSummary();
+			this.Motherboard = new MB.ComputerSystemProductSummary();
 			this.BIOS = new BIOS.BIOSSummary();
 			this.OperatingSystem = new OperatingSystemSummary();
 			this.CPU = new CPU.ProcessorSummary();
@@ -41,7 +41,7 @@ namespace Norrano.ConnectBot.Computer
 			protected set;
 		}
 
-		public YMA.ComputerSystemProductSummary Motherboard
+		public MB.ComputerSystemProductSummary Motherboard
 		{
 			get;
 			set;
@@ -117,7 +117,7 @@ namespace Norrano.ConnectBot.Computer
 		{
 			ComputerSystemSummary result = new ComputerSystemSummary() { 
 				Version = this.Version,
-				Motherboard = (YMA.ComputerSystemProductSummary)this.Motherboard.Clone(),
+				Motherboard = (MB.ComputerSystemProductSummary)this.Motherboard.Clone(),
 				BIOS = (BIOS.BIOSSummary)this.BIOS.Clone(),
 				OperatingSystem = (OperatingSystemSummary)this.OperatingSystem.Clone(),
 				CPU = (CPU.ProcessorSummary)CPU.Clone(),
