@@ -65,7 +65,7 @@ namespace Norrano.ConnectBot.PelraRa
             ulong dataCount)
         {
             string rUri = string.Empty;
-            bool IsOne = false;
+            bool hasQueryParameter = false;
 
             if (string.IsNullOrEmpty(httpsUri) ||
                 string.IsNullOrWhiteSpace(httpsUri))
@@ -78,15 +78,15 @@ namespace Norrano.ConnectBot.PelraRa
             if (!(string.IsNullOrEmpty(motherboardUUID) ||
                   string.IsNullOrWhiteSpace(motherboardUUID)))
             {
-                IsOne = true;
+                hasQueryParameter = true;
                 rUri += string.Format("?UUID={0}", motherboardUUID);
             }
 
             if (days > 0)
             {
-                if (!IsOne)
+                if (!hasQueryParameter)
                 {
-                    IsOne = true;
+                    hasQueryParameter = true;
                     rUri += string.Format("?days={0}", days);
                 }
                 else
@@ -97,9 +97,9 @@ namespace Norrano.ConnectBot.PelraRa
 
             if (dataCount > 0)
             {
-                if (!IsOne)
+                if (!hasQueryParameter)
                 {
-                    IsOne = true;
+                    hasQueryParameter = true;
                     rUri += string.Format("?limit={0}", dataCount);
                 }
                 else

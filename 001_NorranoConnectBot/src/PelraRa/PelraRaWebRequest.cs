@@ -154,7 +154,7 @@ namespace Norrano.ConnectBot.PelraRa
             string motherboardUUID,
             ulong days,
             ulong dataCount,
-            ref List<HardwareMonitorSummary> pComputerSystemSummarys)
+            ref List<HardwareMonitorSummary> pHardwareMonitorSummarys)
         {
             bool IsSucess = false;
 
@@ -167,13 +167,13 @@ namespace Norrano.ConnectBot.PelraRa
             #endregion
 
 
-            if (pComputerSystemSummarys == null)
+            if (pHardwareMonitorSummarys == null)
             {
                 return IsSucess;
             }
-            if (pComputerSystemSummarys.Count > 0)
+            if (pHardwareMonitorSummarys.Count > 0)
             {
-                pComputerSystemSummarys.Clear();
+                pHardwareMonitorSummarys.Clear();
             }
 
             lRequestUriString =
@@ -204,13 +204,13 @@ namespace Norrano.ConnectBot.PelraRa
                 return IsSucess;
             }
 
-            foreach (HardwareMonitorSummary lComputerSystemSummary in
+            foreach (HardwareMonitorSummary lHardwareMonitorSummary in
                 JsonConvert.
                 DeserializeObject<List<HardwareMonitorSummary>>(
                     lResponseTextFromServer))
             {
-                pComputerSystemSummarys.Add(
-                    (HardwareMonitorSummary)lComputerSystemSummary.Clone());
+                pHardwareMonitorSummarys.Add(
+                    (HardwareMonitorSummary)lHardwareMonitorSummary.Clone());
             }
 
             return IsSucess;
