@@ -205,11 +205,11 @@ namespace Norrano.ConnectBot
             {
                 // Devices are appended in the order the reader produced them. For example, two
                 // graphics cards read as A then B end up as clones of A and B at indices 0 and 1.
-                foreach (Norrano.ConnectBot.Computer.VideoController.VideoControllerSummary vId in videoControllers)
+                foreach (Norrano.ConnectBot.Computer.VideoController.VideoControllerSummary videoController in videoControllers)
                 {
                     Norrano.ConnectBot.Computer.VideoController.VideoControllerSummary clonedVideoController = null;
 
-                    clonedVideoController = (Norrano.ConnectBot.Computer.VideoController.VideoControllerSummary)vId.Clone();
+                    clonedVideoController = (Norrano.ConnectBot.Computer.VideoController.VideoControllerSummary)videoController.Clone();
 
                     pCurrentSystemSummary.VideoControllers.Add(clonedVideoController);
                 }
@@ -218,11 +218,11 @@ namespace Norrano.ConnectBot
             // Update physical memory data
             if (physicalMemorys.Count > 0)
             {
-                foreach (Norrano.ConnectBot.Computer.PhysicalMemory.PhysicalMemorySummary pMp in physicalMemorys)
+                foreach (Norrano.ConnectBot.Computer.PhysicalMemory.PhysicalMemorySummary physicalMemory in physicalMemorys)
                 {
                     Norrano.ConnectBot.Computer.PhysicalMemory.PhysicalMemorySummary clonedPhysicalMemory = null;
 
-                    clonedPhysicalMemory = (Norrano.ConnectBot.Computer.PhysicalMemory.PhysicalMemorySummary)pMp.Clone();
+                    clonedPhysicalMemory = (Norrano.ConnectBot.Computer.PhysicalMemory.PhysicalMemorySummary)physicalMemory.Clone();
 
                     pCurrentSystemSummary.PhysicalMemorys.Add(clonedPhysicalMemory);
                 }
@@ -231,11 +231,11 @@ namespace Norrano.ConnectBot
             // Update network adapters.
             if (networkAdapters.Count > 0)
             {
-                foreach (Norrano.ConnectBot.Computer.Net.NetworkAdapterSummary nA in networkAdapters)
+                foreach (Norrano.ConnectBot.Computer.Net.NetworkAdapterSummary networkAdapter in networkAdapters)
                 {
                     Norrano.ConnectBot.Computer.Net.NetworkAdapterSummary clonedNetworkAdapter = null;
 
-                    clonedNetworkAdapter = (Norrano.ConnectBot.Computer.Net.NetworkAdapterSummary)nA.Clone();
+                    clonedNetworkAdapter = (Norrano.ConnectBot.Computer.Net.NetworkAdapterSummary)networkAdapter.Clone();
 
                     pCurrentSystemSummary.NetworkAdapters.Add(clonedNetworkAdapter);
                 }
@@ -244,11 +244,11 @@ namespace Norrano.ConnectBot
             // Update disk drives.
             if (diskDrives.Count > 0)
             {
-                foreach (Norrano.ConnectBot.Computer.DiskDrive.DiskDriveSummary dD in diskDrives)
+                foreach (Norrano.ConnectBot.Computer.DiskDrive.DiskDriveSummary diskDrive in diskDrives)
                 {
                     Norrano.ConnectBot.Computer.DiskDrive.DiskDriveSummary clonedDiskDrive = null;
 
-                    clonedDiskDrive = (Norrano.ConnectBot.Computer.DiskDrive.DiskDriveSummary)dD.Clone();
+                    clonedDiskDrive = (Norrano.ConnectBot.Computer.DiskDrive.DiskDriveSummary)diskDrive.Clone();
 
                     pCurrentSystemSummary.DiskDrives.Add(clonedDiskDrive);
                 }
@@ -257,11 +257,11 @@ namespace Norrano.ConnectBot
             // Update input devices.
             if (inputDevices.Count > 0)
             {
-                foreach (Norrano.ConnectBot.Computer.InputDevice.InputDeviceSummary iD in inputDevices)
+                foreach (Norrano.ConnectBot.Computer.InputDevice.InputDeviceSummary inputDevice in inputDevices)
                 {
                     Norrano.ConnectBot.Computer.InputDevice.InputDeviceSummary clonedInputDevice = null;
 
-                    clonedInputDevice = (Norrano.ConnectBot.Computer.InputDevice.InputDeviceSummary)iD.Clone();
+                    clonedInputDevice = (Norrano.ConnectBot.Computer.InputDevice.InputDeviceSummary)inputDevice.Clone();
 
                     pCurrentSystemSummary.InputDevices.Add(clonedInputDevice);
                 }
@@ -270,11 +270,11 @@ namespace Norrano.ConnectBot
             // Update monitors.
             if (monitors.Count > 0)
             {
-                foreach (Norrano.ConnectBot.Computer.Monitor.MonitorSummary mN in monitors)
+                foreach (Norrano.ConnectBot.Computer.Monitor.MonitorSummary monitor in monitors)
                 {
                     Norrano.ConnectBot.Computer.Monitor.MonitorSummary clonedMonitor = null;
 
-                    clonedMonitor = (Norrano.ConnectBot.Computer.Monitor.MonitorSummary)mN.Clone();
+                    clonedMonitor = (Norrano.ConnectBot.Computer.Monitor.MonitorSummary)monitor.Clone();
 
                     pCurrentSystemSummary.Monitors.Add(clonedMonitor);
                 }
