@@ -263,7 +263,7 @@ namespace GalraRix
 
         static void RetrieveHardwareMonitorDatas(ref HardwareMonitoredDataCollection pCurrentHardwareMonitoredDatas)
         {
-            HardwareMonitorControlModule objHardwareMonitorControlModulet = null;
+            HardwareMonitorControlModule objHardwareMonitorControlModule = null;
 
             if (pCurrentHardwareMonitoredDatas == null)
             {
@@ -274,12 +274,12 @@ namespace GalraRix
                 pCurrentHardwareMonitoredDatas.Clear();
             }
 
-            objHardwareMonitorControlModulet = new HardwareMonitorControlModule();
-            if (objHardwareMonitorControlModulet.SourceType != HardwareMonitorSourceTypes.SuperIO)
+            objHardwareMonitorControlModule = new HardwareMonitorControlModule();
+            if (objHardwareMonitorControlModule.SourceType != HardwareMonitorSourceTypes.SuperIO)
             {
-                objHardwareMonitorControlModulet.Initialize(HardwareMonitorSourceTypes.SuperIO, false);
+                objHardwareMonitorControlModule.Initialize(HardwareMonitorSourceTypes.SuperIO, false);
             }
-            objHardwareMonitorControlModulet.GetCurrentMonitoredData(ref pCurrentHardwareMonitoredDatas, false);
+            objHardwareMonitorControlModule.GetCurrentMonitoredData(ref pCurrentHardwareMonitoredDatas, false);
         }
 
         static void RetrieveFanControlConfigs(ref List<Norrano.EnvironmentControl.Common.CoolingDevice.Fan.SmartFanControlConfig> pCurrentSmartFanControlConfigs, ref List<GenericFanText> pCurrentGenericFanTexts)
