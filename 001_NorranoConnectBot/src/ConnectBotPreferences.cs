@@ -56,13 +56,11 @@ namespace Norrano.ConnectBot
         /// </summary>
         public ConnectBotPreferences()
         {
-            string defaultProductName = REG_SUBKEY_DEFAULT_ROOT_FOLDER;
-
             this.IsDisposed = false;
 
             // Any exception from the registry setup propagates out of this constructor, and
             // therefore also out of the first access to Instance.
-            InitObjests(defaultProductName);
+            InitObjects(REG_SUBKEY_DEFAULT_ROOT_FOLDER);
         }
         #endregion
 
@@ -312,7 +310,7 @@ namespace Norrano.ConnectBot
         #endregion
 
         #region Private methods
-        private void InitObjests(string productName)
+        private void InitObjects(string productName)
         {
             string registryBaseKey = string.Empty;
             string registrySubKey = string.Empty;
@@ -388,7 +386,7 @@ namespace Norrano.ConnectBot
                 // read also gives false.
                 m_registryKeyManager.ReadDwordValue(Microsoft.Win32.RegistryHive.LocalMachine, this.Subkey, targetValueName, out originalValue);
 
-                retVal = ((originalValue == 1) ? true : false);
+                retVal = (originalValue == 1);
             }
             catch (Exception ex)
             {
@@ -420,7 +418,7 @@ namespace Norrano.ConnectBot
             {
                 // true becomes 1 and false becomes 0, which matches the exact-1 test in
                 // CheckEnable.
-                targetValue = Convert.ToUInt32(bEnable ? 1 : 0);
+                targetValue = bEnable ? 1u : 0u;
 
                 m_registryKeyManager.WriteDwordValue(Microsoft.Win32.RegistryHive.LocalMachine, this.Subkey, targetValueName, targetValue);
 
@@ -438,7 +436,6 @@ namespace Norrano.ConnectBot
         private void RetrieveBackupFilePath(out string pNewBackupFilePath)
         {
             string directoryPath = string.Empty;
-            string fileName = string.Empty;
 
             pNewBackupFilePath = string.Empty;
 
@@ -446,9 +443,7 @@ namespace Norrano.ConnectBot
             // different account may resolve a different folder and not see this backup.
             directoryPath = Path.GetTempPath();
 
-            fileName = TXT_BACKUP_XML_FILE_NAME;
-
-            pNewBackupFilePath = Path.Combine(directoryPath, fileName);
+            pNewBackupFilePath = Path.Combine(directoryPath, TXT_BACKUP_XML_FILE_NAME);
         }
         #endregion
     }
