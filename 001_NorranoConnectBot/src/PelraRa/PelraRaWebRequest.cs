@@ -327,14 +327,6 @@ namespace Norrano.ConnectBot.PelraRa
         {
             bool IsSucess = false;
 
-            #region Parameter
-            string lRequestUriString = string.Empty;
-            string lJsonText = string.Empty;
-
-            string lResponseTextFromServer = string.Empty;
-            #endregion
-
-
             pResponseHttpStatusCode = HttpStatusCode.OK;
             pResponseTextFromServer = string.Empty;
 
@@ -343,9 +335,6 @@ namespace Norrano.ConnectBot.PelraRa
             {
                 return IsSucess;
             }
-
-            lRequestUriString = requestUriString;
-            lJsonText = newJsonText;
 
             try
             {
@@ -360,12 +349,12 @@ namespace Norrano.ConnectBot.PelraRa
                     };
 
                 HttpWebRequest request =
-                    (HttpWebRequest)WebRequest.Create(lRequestUriString);
+                    (HttpWebRequest)WebRequest.Create(requestUriString);
                 request.KeepAlive = false;
                 request.ProtocolVersion = HttpVersion.Version10;
                 request.Method = "POST";
 
-                byte[] lByteArray = Encoding.UTF8.GetBytes(lJsonText);
+                byte[] lByteArray = Encoding.UTF8.GetBytes(newJsonText);
                 request.ContentType = "application/json";
                 request.ContentLength = lByteArray.Length;
                 Stream dataStream = request.GetRequestStream();
@@ -384,10 +373,9 @@ namespace Norrano.ConnectBot.PelraRa
                             using (StreamReader reader = new StreamReader(
                                 response.GetResponseStream()))
                             {
-                                lResponseTextFromServer = reader.ReadToEnd();
+                                pResponseTextFromServer = reader.ReadToEnd();
                             }
 
-                            pResponseTextFromServer = lResponseTextFromServer;
                             break;
                     }
                 }
