@@ -181,7 +181,7 @@ namespace GalraRix
                 operationOk = ConnectBotDataConverter.To(motherboardUuid, cpuLoadingPercentage, memoryPerformanceData, hardwaremonitoredDatas, fanControlConfigs, fanControlConfigTexts, gpuHardwareMonitoredDatas, ref hardwareMonitorSummary);
                 if (operationOk == false)
                 {
-                    logInformation = String.Format("Failed to create HardwareMonitorSummary object.");
+                    logInformation = "Failed to create HardwareMonitorSummary object.";
                     logger.Warn(logInformation);
                     return;
                 }

@@ -52,7 +52,7 @@ namespace GalraRix.Utilities
                 return bResult;
             }
             destinationData.UUID = sourceMotherboardUUID;
-            destinationData.Memory =(Norrano. ConnectBot.Computer.PhysicalMemory.MemoryPerformanceData)sourceMemoryPerformanceData.Clone();
+            destinationData.Memory =(Norrano.ConnectBot.Computer.PhysicalMemory.MemoryPerformanceData)sourceMemoryPerformanceData.Clone();
 
 
             foreach (Norrano.ConnectBot.Computer.Sensor.GenericProcessorSensorData aSensorData in sourceVideoControllerSensorDatas)
@@ -338,7 +338,7 @@ namespace GalraRix.Utilities
 
             foreach (var v in aHwmSystemFanSensorDatas)
             {
-                Norrano.ConnectBot.Computer. Sensor.GenericFanSensorData aFanSensorData = new Norrano.ConnectBot.Computer.Sensor.GenericFanSensorData ();
+                Norrano.ConnectBot.Computer.Sensor.GenericFanSensorData aFanSensorData = new Norrano.ConnectBot.Computer.Sensor.GenericFanSensorData ();
                 aFanSensorData.Name = v.Title;
                 if (v.Value > 0)
                 {

@@ -10,8 +10,8 @@ namespace Norrano.ConnectBot.Computer.VideoController
 		public void Read(ref List<VideoControllerSummary> pCurrentVideoControllerSummarys)
 		{
 			ManagementObjectCollection sourceQueryResults = null;
-			string sourceAdapterCompatibility = (string)String.Empty;
-			string sourceVideoProcessor = (string)String.Empty;
+			string sourceAdapterCompatibility = String.Empty;
+			string sourceVideoProcessor = String.Empty;
 			string destinationManufacturer;
 
 			if (pCurrentVideoControllerSummarys == null) { return; }
@@ -114,7 +114,7 @@ namespace Norrano.ConnectBot.Computer.VideoController
 			// 判斷 AdapterCompatibility
 			if (!String.IsNullOrEmpty(sourceAdapterCompatibility) && !String.IsNullOrWhiteSpace(sourceAdapterCompatibility))
 			{
-				keyword = ("AMD").ToString();
+				keyword = "AMD";
 				result = (sourceAdapterCompatibility.IndexOf(keyword, 0, StringComparison.InvariantCultureIgnoreCase) >= 0);
 			} // end of if (!String.IsNullOrEmpty(sourceAdapterCompatibility) && !String.IsNullOrWhiteSpace(sourceAdapterCompatibility))
 			if (result) { return result; }
@@ -122,7 +122,7 @@ namespace Norrano.ConnectBot.Computer.VideoController
 			// 判斷 VideoProcessor
 			if (!String.IsNullOrEmpty(sourceVideoProcessor) && !String.IsNullOrWhiteSpace(sourceVideoProcessor))
 			{
-				keyword = ("AMD").ToString();
+				keyword = "AMD";
 				result = (sourceVideoProcessor.IndexOf(keyword, 0, StringComparison.InvariantCultureIgnoreCase) >= 0);
 			} // end of if (!String.IsNullOrEmpty(sourceVideoProcessor) && !String.IsNullOrWhiteSpace(sourceVideoProcessor))
 
@@ -143,7 +143,7 @@ namespace Norrano.ConnectBot.Computer.VideoController
 			// 判斷 AdapterCompatibility
 			if (!String.IsNullOrEmpty(sourceAdapterCompatibility) && !String.IsNullOrWhiteSpace(sourceAdapterCompatibility))
 			{
-				keyword = ("NVIDIA").ToString();
+				keyword = "NVIDIA";
 				result = (sourceAdapterCompatibility.IndexOf(keyword, 0, StringComparison.InvariantCultureIgnoreCase) >= 0);
 			} // end of if (!String.IsNullOrEmpty(sourceAdapterCompatibility) && !String.IsNullOrWhiteSpace(sourceAdapterCompatibility))
 			if (result) { return result; }
@@ -151,7 +151,7 @@ namespace Norrano.ConnectBot.Computer.VideoController
 			// 判斷 VideoProcessor
 			if (!String.IsNullOrEmpty(sourceVideoProcessor) && !String.IsNullOrWhiteSpace(sourceVideoProcessor))
 			{
-				keyword = ("GeForce").ToString();
+				keyword = "GeForce";
 				result = (sourceVideoProcessor.IndexOf(keyword, 0, StringComparison.InvariantCultureIgnoreCase) >= 0);
 			} // end of if (!String.IsNullOrEmpty(sourceVideoProcessor) && !String.IsNullOrWhiteSpace(sourceVideoProcessor))
 
